@@ -1,5 +1,4 @@
 using ErstesVerschriften.Models;
-using ErstesVerschriften.Properties;
 using ErstesVerschriften.Services;
 using ErstesVerschriften.Validators;
 using System;

@@ -31,7 +31,7 @@ namespace ErstesVerschriften.Views
             using (PasswordBox passwordbox = new PasswordBox())
             {
                 string psw = await passwordbox.InputBox(Navigation);
-                if (psw == Resources.LehrerPsw)
+                if (psw == ErstesVerschriften.Resources.LehrerPsw)
                 {
                     if (Device.RuntimePlatform == "iOS")
                     {

@@ -1,0 +1,10 @@
+namespace ErstesVerschriften.ViewModels
+{
+    public class AboutViewModel : BaseViewModel
+    {
+        public AboutViewModel()
+        {
+            Title = "Hilfe";
+        }
+    }
+}

@@ -181,9 +181,10 @@ namespace Xamarin.Forms
         }
 
         /// <summary>
-        /// Waits until more than <paramref name="count"/> saves are done, at most the given time.
+        /// Waits until more than <paramref name="count"/> saves are done and no other follows for
+        /// a tenth of a second, at most the given time.
         /// </summary>
-        public bool WaitForSaves(int count, TimeSpan timeout)
+        public void WaitForSaves(int count, TimeSpan timeout)
         {
             var end = DateTime.UtcNow + timeout;
             lock (serializer)
@@ -192,9 +193,11 @@ namespace Xamarin.Forms
                 {
                     var left = end - DateTime.UtcNow;
                     if (left <= TimeSpan.Zero || !Monitor.Wait(serializer, left))
-                        return false;
+                        return;
                 }
-                return true;
+                while (DateTime.UtcNow < end && Monitor.Wait(serializer, TimeSpan.FromMilliseconds(100)))
+                {
+                }
             }
         }
     }

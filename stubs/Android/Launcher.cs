@@ -33,7 +33,7 @@ namespace Android
 
         /// <summary>
         /// Starts the activity marked MainLauncher, with Application.Properties kept in the given file.
-        /// Returns when the app's start has saved its properties.
+        /// Returns when the saves of the app's start are done.
         /// </summary>
         public static void Start(string propertyStore)
         {

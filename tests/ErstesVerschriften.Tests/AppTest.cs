@@ -37,14 +37,16 @@ namespace ErstesVerschriften.Tests
 
         protected static void TapToolbar(string text) => Touch.Tap(Shown.ToolbarItems.Single(item => item.Text == text));
 
-        protected static void Set(string setting, bool value) => Application.Current.Properties[setting] = value;
+        protected static void Set(string setting, object value) => Application.Current.Properties[setting] = value;
 
         /// <summary>
-        /// From the start to the game of chapter 1, lesson 1.
+        /// From the start to the game of chapter 1, lesson 1, with the given settings on.
         /// </summary>
-        protected void StartGame()
+        protected void StartGame(params string[] settingsOn)
         {
             Start();
+            foreach (var setting in settingsOn)
+                Set(setting, true);
             Tap("1. Einfache Wörter I");
             Tap("1. Was sind das für Tiere?");
             Tap("Starten");

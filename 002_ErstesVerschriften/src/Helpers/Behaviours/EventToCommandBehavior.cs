@@ -38,7 +38,7 @@ namespace ErstesVerschriften.Helpers.Behaviours
             base.OnAttachedTo(bindable);
             eventInfo = bindable.GetType().GetRuntimeEvent(EventName)
                 ?? throw new ArgumentException($"{bindable.GetType().Name} has no event {EventName}");
-            handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, nameof(OnEvent));
+            handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, typeof(EventToCommandBehavior).GetTypeInfo().GetDeclaredMethod(nameof(OnEvent)));
             eventInfo.AddEventHandler(bindable, handler);
         }
 

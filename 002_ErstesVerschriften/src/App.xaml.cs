@@ -33,11 +33,11 @@ namespace ErstesVerschriften
             // Switch between base styles
             if (Application.Current.Properties.ContainsKey("druckschriftAnAus") && Convert.ToBoolean(Application.Current.Properties["druckschriftAnAus"].ToString()))
             {
-                Resources["BaseStyle"] = Resources["LabelGrundStyle"];
+                Resources["BaseStyle"] = Resources["LabelFuturaStyle"];
             }
             else
             {
-                Resources["BaseStyle"] = Resources["LabelFuturaStyle"];
+                Resources["BaseStyle"] = Resources["LabelGrundStyle"];
             }
         }
 

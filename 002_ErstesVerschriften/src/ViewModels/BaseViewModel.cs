@@ -69,6 +69,16 @@ namespace ErstesVerschriften.ViewModels
 
             return Convert.ToBoolean(Application.Current.Properties["tastaturAnAus"].ToString());
         }
+        /// <summary>
+        /// The teacher password saved in the menu, or Resources.LehrerPsw while none is saved.
+        /// </summary>
+        public static string LoadLehrerPsw()
+        {
+            if (!Application.Current.Properties.ContainsKey("password"))
+                return Resources.LehrerPsw;
+
+            return Application.Current.Properties["password"].ToString();
+        }
         public bool LoadTon()
         {
             if (!Application.Current.Properties.ContainsKey("tonAnAus"))

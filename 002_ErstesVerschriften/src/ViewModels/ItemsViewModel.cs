@@ -130,7 +130,7 @@ namespace ErstesVerschriften.ViewModels
                 var result = await passwordbox.InputBox(Application.Current.MainPage.Navigation);
                 // The toggle only flips on an exact match with the stored teacher password;
                 // anything else leaves the mode unchanged.
-                if (result == Resources.LehrerPsw)
+                if (result == LoadLehrerPsw())
                 {
                     ErfolgskontrolleAktiv = !ErfolgskontrolleAktiv;
                     ChangeErfolgsKontrolleText();

@@ -69,9 +69,8 @@ namespace ErstesVerschriften.ViewModels
             LoadFehlerKorrektur();
             LoadDruckschrift();
             LoadTastatur();
-            // Assigns the field directly instead of the property, so no change notification is
-            // raised for PasswordDisabled here.
-            passwordDisabled = false;
+            // Locks the password entry again.
+            PasswordDisabled = false;
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace ErstesVerschriften.Views
             using (PasswordBox passwordbox = new PasswordBox())
             {
                 string psw = await passwordbox.InputBox(Navigation);
-                if (psw == ErstesVerschriften.Resources.LehrerPsw)
+                if (psw == ViewModels.BaseViewModel.LoadLehrerPsw())
                 {
                     if (Device.RuntimePlatform == "iOS")
                     {

@@ -1,10 +1,11 @@
 // Stand-in for the plugin Xam.Plugin.SimpleAudioPlayer (not served here). It stands for a sound
 // device: it keeps what it was given and whether it plays, and makes no sound.
+using System;
 using System.IO;
 
 namespace Plugin.SimpleAudioPlayer
 {
-    public interface ISimpleAudioPlayer
+    public interface ISimpleAudioPlayer : IDisposable
     {
         bool Load(Stream audioStream);
         void Play();
@@ -50,5 +51,14 @@ namespace Plugin.SimpleAudioPlayer
         public void Play() => IsPlaying = audio != null;
 
         public void Stop() => IsPlaying = false;
+
+        /// <summary>
+        /// Releases the sound, which stops it.
+        /// </summary>
+        public void Dispose()
+        {
+            audio = null;
+            Stop();
+        }
     }
 }

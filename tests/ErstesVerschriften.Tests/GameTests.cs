@@ -85,6 +85,11 @@ namespace ErstesVerschriften.Tests
             Eingabe.SendCompleted();
             Assert.Equal("ErstesVerschriften.Images.Kapitel1.SCH0112.BMP", Game.ImagePath);
 
+            // The password prompt of the menu comes over the game and goes again.
+            ((MasterDetailPage)Application.Current.MainPage).IsPresented = true;
+            Tap("Abbrechen");
+            Assert.Same(Eingabe, Game.CurrentKeyboard);
+
             foreach (var word in Words.Skip(1))
             {
                 Eingabe.Text = word;
@@ -119,8 +124,10 @@ namespace ErstesVerschriften.Tests
             Touch.Tap(Find<ImageButton>(button => true));
             Assert.True(SimpleAudioPlayer.Last.IsPlaying);
             Assert.True(SimpleAudioPlayer.Last.IsLoadedFrom(Sound("Kapitel1.SCH0111.mp3")));
+            var hilfe = SimpleAudioPlayer.Last;
             Tap("h");
             Assert.True(SimpleAudioPlayer.Last.IsLoadedFrom(Sound("Buchstaben.h.mp3")));
+            Assert.False(hilfe.IsPlaying);
 
             StartGame();
             var before = SimpleAudioPlayer.Last;

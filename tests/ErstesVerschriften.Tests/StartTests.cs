@@ -1,5 +1,8 @@
+using Android;
 using ErstesVerschriften.Views;
 using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
 using Xunit;
 
 namespace ErstesVerschriften.Tests
@@ -30,6 +33,21 @@ namespace ErstesVerschriften.Tests
             Assert.IsType<ItemDescriptionPage>(Shown);
             Assert.Contains(Resources.K1Z1Erklaerung, Android.Screen.Lines());
             Assert.Contains("(Starten)", Android.Screen.Lines());
+        }
+
+        [Fact]
+        public async Task PagesMadeWithoutAViewModelCanBeShownAndLeft()
+        {
+            Start();
+            foreach (var page in new Page[] { new ItemDetailPage(), new ItemDescriptionPage(), new GamePageKeyboard() })
+            {
+                await Shown.Navigation.PushAsync(page);
+                Assert.Same(page, Shown);
+                foreach (var button in Screen.Views().OfType<Button>().ToList())
+                    Touch.Tap(button);
+                await Shown.Navigation.PopAsync();
+            }
+            Assert.IsType<ItemsPage>(Shown);
         }
     }
 }

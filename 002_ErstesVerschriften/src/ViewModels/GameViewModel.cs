@@ -212,10 +212,11 @@ namespace ErstesVerschriften.ViewModels
             }
 
             // GetManifestResourceStream gives null for an unknown name, and then nothing plays.
-            // The new player replaces the old one before that check, so StopMusic only reaches the
-            // newest player.
+            // The old player is released before the new one replaces it, so only the newest one
+            // can still play, and StopMusic reaches it.
             using (var sound = this.GetType().GetTypeInfo().Assembly.GetManifestResourceStream(MediaStore.GetSoundPathAsync(currentChapter, currentPage, currentIteration)))
             {
+                AudioPlayer?.Dispose();
                 AudioPlayer = CrossSimpleAudioPlayer.CreateSimpleAudioPlayer();
                 if (sound == null) return;
                 AudioPlayer.Load(sound);
@@ -228,6 +229,7 @@ namespace ErstesVerschriften.ViewModels
             // ErstesVerschriften.Sound.Buchstaben.a.mp3.
             using (var sound = this.GetType().GetTypeInfo().Assembly.GetManifestResourceStream($"ErstesVerschriften.Sound.Buchstaben.{buchstabe}.mp3"))
             {
+                AudioPlayer?.Dispose();
                 AudioPlayer = CrossSimpleAudioPlayer.CreateSimpleAudioPlayer();
                 if (sound == null) return;
                 AudioPlayer.Load(sound);
@@ -249,6 +251,7 @@ namespace ErstesVerschriften.ViewModels
             
                 using (var error = this.GetType().GetTypeInfo().Assembly.GetManifestResourceStream("ErstesVerschriften.Sound.Incorrect.mp3"))
                 {
+                    AudioPlayer?.Dispose();
                     AudioPlayer = CrossSimpleAudioPlayer.CreateSimpleAudioPlayer();
                     if (error == null) return;
                     AudioPlayer.Load(error);
@@ -386,6 +389,11 @@ namespace ErstesVerschriften.ViewModels
             if (_disposed)
             {
                 return;
+            }
+
+            if (disposing)
+            {
+                AudioPlayer?.Dispose();
             }
 
             _disposed = true;

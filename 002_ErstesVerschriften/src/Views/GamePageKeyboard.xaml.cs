@@ -45,6 +45,7 @@ namespace ErstesVerschriften.Views
             InitializeComponent();
 
             BindingContext = this;
+            viewModel = new GameViewModel();
 
             fehlerKorrektur = Application.Current.Properties.ContainsKey("fehlerKorrektur") ? Convert.ToBoolean(Application.Current.Properties["fehlerKorrektur"].ToString()) : false;
 
@@ -75,9 +76,11 @@ namespace ErstesVerschriften.Views
                 viewModel.IsBusy = true;
             }
 
-            // Show keyboard
+            // Show keyboard again, as OnDisappearing hid it
             if (UserInput != null)
             {
+                UserInput.IsVisible = true;
+                viewModel.CurrentKeyboard = UserInput;
                 UserInput.Focus();
             }
         }
@@ -101,9 +104,6 @@ namespace ErstesVerschriften.Views
             {
                 UserInput.IsVisible = false;
             }
-            // UserInput stays null from here on, so every later handler and Dispose checks it
-            // first.
-            UserInput = null;
 
             base.OnDisappearing();
         }

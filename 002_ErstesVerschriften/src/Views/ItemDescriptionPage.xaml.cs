@@ -35,6 +35,12 @@ namespace ErstesVerschriften.Views
         {
             base.OnAppearing();
 
+            // A page made without a view model has no lesson to load or start.
+            if (viewModel == null)
+            {
+                return;
+            }
+
             // Only an exactly empty Text sets IsBusy, and a null Text does not. IsBusy drives the
             // RefreshView's IsRefreshing, so setting it true starts LoadItemCommand.
             if (viewModel.Text == String.Empty)
@@ -59,6 +65,11 @@ namespace ErstesVerschriften.Views
         async void OnItemSelected(object sender, EventArgs args)
         {
             /*Wechsel zu GamePage und überreiche die Parameter Kapitel und Seitenzahl als Referenz der ItemDescriptionPage*/
+
+            if (viewModel == null)
+            {
+                return;
+            }
 
             viewModel.currentIteration = 1;
 

@@ -41,8 +41,8 @@ namespace ErstesVerschriften.Views
             base.OnAppearing();
 
             // Setting IsBusy starts the RefreshView, which runs LoadItemsCommand, so items load
-            // only while the list is empty.
-            if (viewModel.Items.Count == 0)
+            // only while the list is empty. A page made without a view model loads nothing.
+            if (viewModel != null && viewModel.Items.Count == 0)
             {
                 viewModel.IsBusy = true;
             }

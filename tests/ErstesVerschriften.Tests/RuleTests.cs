@@ -43,10 +43,10 @@ namespace ErstesVerschriften.Tests
         {
             var media = new MediaData();
 
-            Assert.Equal("ErstesVerschriften.Images.Kapitel1.SCH0123.BMP", media.GetImagePathAsync(1, 2, 3));
-            Assert.Equal("ErstesVerschriften.Sound.Kapitel1.SCH0123.mp3", media.GetSoundPathAsync(1, 2, 3));
-            Assert.Equal("ErstesVerschriften.Images.Kapitel2.0234.BMP", media.GetImagePathAsync(2, 3, 4));
-            Assert.Equal("ErstesVerschriften.Sound.Kapitel2.0234.mp3", media.GetSoundPathAsync(2, 3, 4));
+            Assert.Equal("ErstesVerschriften.Images.Kapitel1.SCH0123.BMP", media.GetImagePath(1, 2, 3));
+            Assert.Equal("ErstesVerschriften.Sound.Kapitel1.SCH0123.mp3", media.GetSoundPath(1, 2, 3));
+            Assert.Equal("ErstesVerschriften.Images.Kapitel2.0234.BMP", media.GetImagePath(2, 3, 4));
+            Assert.Equal("ErstesVerschriften.Sound.Kapitel2.0234.mp3", media.GetSoundPath(2, 3, 4));
             Assert.Equal("ErstesVerschriften.Sound.AbschlussEinheit.L32.mp3", media.GetSoundLessonEndGood(3, 2));
             Assert.Equal("ErstesVerschriften.Sound.Unbekannt.K3P2Perfekt.mp3", media.GetSoundLessonEndPerfekt(3, 2));
         }
@@ -70,7 +70,7 @@ namespace ErstesVerschriften.Tests
         {
             Start();
             var media = new MediaData();
-            var names = Enumerable.Range(1, 5).SelectMany(wort => new[] { media.GetImagePathAsync(1, 1, wort), media.GetSoundPathAsync(1, 1, wort) })
+            var names = Enumerable.Range(1, 5).SelectMany(wort => new[] { media.GetImagePath(1, 1, wort), media.GetSoundPath(1, 1, wort) })
                 .Concat("abdefghijklmnopqrstuvwxzäöü".Select(buchstabe => $"ErstesVerschriften.Sound.Buchstaben.{buchstabe}.mp3"))
                 .Concat(new[]
                 {

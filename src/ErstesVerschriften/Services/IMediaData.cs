@@ -2,8 +2,8 @@ namespace ErstesVerschriften.Services
 {
     public interface IMediaData
     {
-        string GetImagePathAsync(int chapter, int page, int iterator);
-        string GetSoundPathAsync(int chapter, int page, int iterator);
+        string GetImagePath(int chapter, int page, int iterator);
+        string GetSoundPath(int chapter, int page, int iterator);
         string GetSoundLessonEndGood(int chapter, int page);
         string GetSoundLessonEndPerfekt(int chapter, int page);
     }

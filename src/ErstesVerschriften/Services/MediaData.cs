@@ -10,18 +10,14 @@ namespace ErstesVerschriften.Services
 
         public MediaData() { }
 
-        /// <summary>
-        /// The arguments are passed on positionally to ImagePath, whose parameters are named
-        /// (chapter, page, iterator).
-        /// </summary>
-        public string GetImagePathAsync(int page, int chapter, int iterator)
+        public string GetImagePath(int chapter, int page, int iterator)
         {
             path = "ErstesVerschriften.Images.Kapitel";
 
-            return ImagePath(page, chapter, iterator);
+            return ImagePath(chapter, page, iterator);
         }
 
-        public string GetSoundPathAsync(int chapter, int page, int iterator)
+        public string GetSoundPath(int chapter, int page, int iterator)
         {
             path = "ErstesVerschriften.Sound.Kapitel";
 

@@ -214,7 +214,7 @@ namespace ErstesVerschriften.ViewModels
             // GetManifestResourceStream gives null for an unknown name, and then nothing plays.
             // The old player is released before the new one replaces it, so only the newest one
             // can still play, and StopMusic reaches it.
-            using (var sound = this.GetType().GetTypeInfo().Assembly.GetManifestResourceStream(MediaStore.GetSoundPathAsync(currentChapter, currentPage, currentIteration)))
+            using (var sound = this.GetType().GetTypeInfo().Assembly.GetManifestResourceStream(MediaStore.GetSoundPath(currentChapter, currentPage, currentIteration)))
             {
                 AudioPlayer?.Dispose();
                 AudioPlayer = CrossSimpleAudioPlayer.CreateSimpleAudioPlayer();
@@ -313,7 +313,7 @@ namespace ErstesVerschriften.ViewModels
                 {
                     Input.Item1.Value = _loesung;
 
-                    ImagePath = MediaStore.GetImagePathAsync(currentChapter, currentPage, currentIteration);
+                    ImagePath = MediaStore.GetImagePath(currentChapter, currentPage, currentIteration);
 
                     // Both are cleared so the next word starts from empty input.
                     UserText = string.Empty;
@@ -353,7 +353,7 @@ namespace ErstesVerschriften.ViewModels
                     {
                         Input.Item1.Value = loesung;
 
-                        ImagePath = MediaStore.GetImagePathAsync(currentChapter, currentPage, currentIteration);
+                        ImagePath = MediaStore.GetImagePath(currentChapter, currentPage, currentIteration);
                         UserText = string.Empty;
                     }
                 }

@@ -99,7 +99,7 @@ namespace ErstesVerschriften.ViewModels
             currentStyle();
         }
 
-        public ICommand SignUpCommand
+        public ICommand CheckBuchstabeCommand
         {
             get
             {

@@ -72,9 +72,9 @@ namespace ErstesVerschriften.Views
                 viewModel.PlayBuchstabe(buchstabe);
             }
 
-            // A wrong letter is taken back by SignUpCommand and costs points.
+            // A wrong letter is taken back by CheckBuchstabeCommand and costs points.
             viewModel.AddBuchstabe(buchstabe);
-            viewModel.SignUpCommand.Execute(null);
+            viewModel.CheckBuchstabeCommand.Execute(null);
         }
 
         private void Help_Clicked(object sender, EventArgs e)

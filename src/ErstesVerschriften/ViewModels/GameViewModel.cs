@@ -276,25 +276,22 @@ namespace ErstesVerschriften.ViewModels
         /// </summary>
         public void Fehlerkorrektur()
         {
-            int length = Input.Item2.Value.Length;
-            int ges = _loesung.Length;
-            int x = length + 1;
+            int laenge = Input.Item2.Value.Length + 1;
 
-            if (x <= ges)
+            if (laenge <= _loesung.Length)
             {
-                var Buchstabe = _loesung.Substring(0, x);
-                UserText = Buchstabe;
-                Input.Item2.Value = Buchstabe;
+                var anfang = _loesung.Substring(0, laenge);
+                UserText = anfang;
+                Input.Item2.Value = anfang;
                 CalculatePercentage();
             }
           
         }
 
-        public void AddBuchstabe(string Buchstabe)
+        public void AddBuchstabe(string buchstabe)
         {
             // Appends without checking. UserText and Item2 always receive the same string.
-            var erg = Input.Item2.Value + Buchstabe;
-            UserText = Input.Item2.Value = erg;
+            UserText = Input.Item2.Value = Input.Item2.Value + buchstabe;
         }
 
         async Task ExecuteLoadItemCommand()

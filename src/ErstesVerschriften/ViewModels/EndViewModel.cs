@@ -84,8 +84,8 @@ namespace ErstesVerschriften.ViewModels
                         }
                         // Resource key built from chapter and page, e.g. chapter 2, page 3 gives
                         // "K2P3Perfekt".
-                        String resename = "K" + currentChapter.ToString() + "P" + currentPage.ToString() + "Perfekt";
-                        Text = Resources.ResourceManager.GetString(resename);
+                        String resourceName = "K" + currentChapter.ToString() + "P" + currentPage.ToString() + "Perfekt";
+                        Text = Resources.ResourceManager.GetString(resourceName);
                     }
                     else if (_prozent >= 80)
                     {
@@ -100,15 +100,15 @@ namespace ErstesVerschriften.ViewModels
                         }
                         // Same key pattern as for a perfect score, ending in "Good", e.g.
                         // "K2P3Good".
-                        String resename = "K" + currentChapter.ToString() + "P" + currentPage.ToString() + "Good";
-                        Text = Resources.ResourceManager.GetString(resename);
+                        String resourceName = "K" + currentChapter.ToString() + "P" + currentPage.ToString() + "Good";
+                        Text = Resources.ResourceManager.GetString(resourceName);
                     }
                 }
 
                 // Shown as "chapter.page", e.g. "2.3".
                 Kapitel = currentChapter.ToString() + "." + currentPage.ToString();
                 // For example a score of 85 gives "Ergebnis: 85%".
-                Prozent = "Ergebnis: " + _prozent.ToString() + "%"; ;
+                Prozent = "Ergebnis: " + _prozent.ToString() + "%";
 
                 if (erfolgskontrolleAktiv == true)
                 {

@@ -155,16 +155,16 @@ namespace ErstesVerschriften.ViewModels
 
             // One-based position in the list, used as the chapter number; an item not in the list
             // gives 0.
-            int page = Items.IndexOf(item) + 1;
+            int chapter = Items.IndexOf(item) + 1;
             if (ErfolgskontrolleAktiv == false)
             {
                 // The new view model gets this list position as its chapter and keeps the current
                 // page.
-                await _navigation.PushAsync(new ItemDetailPage(new ItemsViewModel(item) { currentChapter = page, currentPage = currentPage }));
+                await _navigation.PushAsync(new ItemDetailPage(new ItemsViewModel(item) { currentChapter = chapter, currentPage = currentPage }));
             }
             else
             {
-                await _navigation.PushAsync(new ItemDescriptionPage(new ItemDescriptionViewModel(page)));
+                await _navigation.PushAsync(new ItemDescriptionPage(new ItemDescriptionViewModel(chapter)));
             }
         }
 

@@ -7,9 +7,9 @@ namespace ErstesVerschriften
     {
         public static string EncryptString(string plainText)
           {
-            string toEncoForEXternOE = plainText;
-            if( plainText.Length > 12) { toEncoForEXternOE= plainText.Substring(0, 12); }
-            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(toEncoForEXternOE), 1, 3);
+            string truncatedText = plainText;
+            if( plainText.Length > 12) { truncatedText= plainText.Substring(0, 12); }
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(truncatedText), 1, 3);
           }
  
          public static string DecryptString(string cipherText)
